@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class EnemyProjectile : MonoBehaviour
+{
+	public float speed;
+    public float lifeTime;
+
+    [SerializeField]
+    private Rigidbody2D rb;
+    public int damage = 40;
+
+    void Start()
+    {
+        Invoke("DestroyProjectile", lifeTime);
+        // Negative speed sends the shot along its local left.
+        rb.velocity = transform.right * -speed;
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+        PlayerScript game = collision.GetComponent<PlayerScript>();
+        // Other triggers are ignored and the shot keeps flying.
+        if (game != null)
+        {
+            game.TakeDmg(damage);
+            Destroy(gameObject);
+        }
+    }
+
+    void DestroyProjectile()
+    {
+        Destroy(gameObject);
+    }
+}
