@@ -15,6 +15,12 @@ public static class Example
 {
     static bool running;
 
+    static Example()
+    {
+        SceneManager.buildOrder = new[] { "TitleScene", "Shop", "LevelSelect", "Battle", "GameOver" };
+        SceneManager.build = Build;
+    }
+
     public static void Main(string[] args)
     {
         Application.quitting += () => running = false;
@@ -29,8 +35,6 @@ public static class Example
     public static void Open(string scene)
     {
         running = true;
-        SceneManager.buildOrder = new[] { "TitleScene", "Shop", "LevelSelect", "Battle", "GameOver" };
-        SceneManager.build = Build;
         SceneManager.LoadScene(scene);
         SceneManager.Load();
     }
