@@ -18,11 +18,11 @@ public class EnemyProjectile : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        PlayerScript game = collision.GetComponent<PlayerScript>();
+        PlayerScript player = collision.GetComponent<PlayerScript>();
         // Other triggers are ignored and the shot keeps flying.
-        if (game != null)
+        if (player != null)
         {
-            game.TakeDmg(damage);
+            player.TakeDmg(damage);
             Destroy(gameObject);
         }
     }
