@@ -36,7 +36,7 @@ public class PlayerScript : MonoBehaviour
     private float minYAxis;
     [SerializeField] 
     private FirePoint spawnArea;
-    private Vector2 Pos;
+    private Vector2 targetPos;
     [Header("axis increase per click")]
     public float Yincrement;
     public float Xincrement;
@@ -95,8 +95,8 @@ public class PlayerScript : MonoBehaviour
         // The serialized audioSource is replaced with this object's own AudioSource.
         audioSource = GetComponent<AudioSource>();
         originalColor = renderer.color;
-        // Pos is the target the player glides toward in Update, not the current position.
-        this.Pos = new Vector2(-4.5f, -1.5f);
+        // The player glides toward targetPos in Update.
+        targetPos = new Vector2(-4.5f, -1.5f);
         mp = 0;
         // Saved upgrades add to the inspector base values, and missing keys add 0.
         playerHP += PlayerPrefs.GetInt("health");
@@ -161,7 +161,7 @@ public class PlayerScript : MonoBehaviour
         mpGauge.fillAmount = mp / 7;
 
         //character change pos
-        transform.position = Vector2.MoveTowards(new Vector2(transform.position.x , transform.position.y), Pos, speed * Time.deltaTime);
+        transform.position = Vector2.MoveTowards(new Vector2(transform.position.x , transform.position.y), targetPos, speed * Time.deltaTime);
 
 
         //player controls
@@ -173,35 +173,35 @@ public class PlayerScript : MonoBehaviour
                 // The press is ignored while any other arrow is held. The new target is built from
                 // the current position, so a press during a move steps from where the player is
                 // now.
-                if(Pos.y < maxYAxis)
+                if(targetPos.y < maxYAxis)
                 {
-                    Pos = new Vector2(transform.position.x, transform.position.y + Yincrement);
+                    targetPos = new Vector2(transform.position.x, transform.position.y + Yincrement);
                 }
                 
             }
             //Vertical Movement Down
             if (Input.GetKeyDown(KeyCode.DownArrow) && !Input.GetKey(KeyCode.UpArrow) && !Input.GetKey(KeyCode.LeftArrow) && !Input.GetKey(KeyCode.RightArrow))
             {
-                if(Pos.y > minYAxis)
+                if(targetPos.y > minYAxis)
                 {
-                    Pos = new Vector2(transform.position.x, transform.position.y - Yincrement);
+                    targetPos = new Vector2(transform.position.x, transform.position.y - Yincrement);
                 }
                 
             }
             //Horizontal Movement Left
             if (Input.GetKeyDown(KeyCode.LeftArrow) && !Input.GetKey(KeyCode.DownArrow) && !Input.GetKey(KeyCode.UpArrow) && !Input.GetKey(KeyCode.RightArrow))
             {
-                if(Pos.x > minXAxis)
+                if(targetPos.x > minXAxis)
                 {
-                    Pos = new Vector2(transform.position.x - Xincrement, transform.position.y);
+                    targetPos = new Vector2(transform.position.x - Xincrement, transform.position.y);
                 }
             }
             //Horizontal Movement Right
             if (Input.GetKeyDown(KeyCode.RightArrow) && !Input.GetKey(KeyCode.LeftArrow) && !Input.GetKey(KeyCode.DownArrow) && !Input.GetKey(KeyCode.UpArrow))
             {
-                if(Pos.x < maxXAxis)
+                if(targetPos.x < maxXAxis)
                 {
-                    Pos = new Vector2(transform.position.x + Xincrement, transform.position.y);
+                    targetPos = new Vector2(transform.position.x + Xincrement, transform.position.y);
                 }
             }
             //Normal Attack
@@ -302,7 +302,7 @@ public class PlayerScript : MonoBehaviour
             FlashRed();
             playerHP -= damage;
             // Knockback resets the target x to -7.5 and keeps the current y.
-            Pos = new Vector2(-7.5f, transform.position.y);
+            targetPos = new Vector2(-7.5f, transform.position.y);
             if (playerHP <= 0)
             {
                 Death();
@@ -330,7 +330,7 @@ public class PlayerScript : MonoBehaviour
             FlashRed();
             playerHP -= damage;
             // Pulls the target x to -1.5 and keeps the current y.
-            Pos = new Vector2(-1.5f, transform.position.y);
+            targetPos = new Vector2(-1.5f, transform.position.y);
             if (playerHP <= 0)
             {
                 Death();
