@@ -8,12 +8,12 @@ using Xunit;
 // The engine stand-in is static state: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job through the example's own scenes and commands, from an empty save.
-public class Jobs
+// The game through the example's own scenes and commands, from an empty save.
+public class GameTests
 {
     readonly StringWriter console = new StringWriter();
 
-    public Jobs()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         System.Console.SetOut(console);
